@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
-using UnityEngine.SocialPlatforms;
 using System;
 using System.Security.Cryptography;
 using System.Xml.Serialization;

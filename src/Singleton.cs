@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Instance is the scene's T, kept once found.
+/// </summary>
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+{
+	static T instance;
+
+	public static T Instance {
+		get {
+			if (instance == null)
+				instance = FindObjectOfType<T> ();
+			return instance;
+		}
+	}
+}
