@@ -78,7 +78,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType (Type type)
 		{
-			return Unity_Host.Scene.Where (g => g.activeInHierarchy)
+			return Unity_Host.Active ()
 				.SelectMany<GameObject, Object> (g => type == typeof (GameObject) ? new Object[] { g } : g.components.Where (type.IsInstanceOfType))
 				.ToArray ();
 		}
@@ -116,10 +116,9 @@ namespace UnityEngine
 		}
 
 		public void SendMessage (string methodName) => components.ForEach (c => Unity_Host.Call (c, methodName));
-		public static GameObject Find (string name) => Active ().FirstOrDefault (g => g.name == name);
+		public static GameObject Find (string name) => Unity_Host.Active ().FirstOrDefault (g => g.name == name);
 		public static GameObject FindGameObjectWithTag (string tag) => FindGameObjectsWithTag (tag).FirstOrDefault ();
-		public static GameObject[] FindGameObjectsWithTag (string tag) => Active ().Where (g => g.tag == tag).ToArray ();
-		static IEnumerable<GameObject> Active () => Unity_Host.Scene.Where (g => g.activeInHierarchy);
+		public static GameObject[] FindGameObjectsWithTag (string tag) => Unity_Host.Active ().Where (g => g.tag == tag).ToArray ();
 	}
 
 	public class Component : Object
@@ -230,13 +229,8 @@ namespace UnityEngine
 		// The scene's objects go, except those kept across loads, and the host's builder makes scene n.
 		public static void LoadLevel (int index)
 		{
-			foreach (GameObject g in Unity_Host.Scene.ToList ()) {
-				GameObject root = g;
-				while (root.transform.parent != null)
-					root = root.transform.parent.gameObject;
-				if (!Unity_Host.Kept.Contains (root))
-					Object.Destroy (g);
-			}
+			foreach (GameObject root in Unity_Host.Scene.Where (g => g.transform.parent == null).Except (Unity_Host.Kept).ToList ())
+				Object.Destroy (root);
 			loadedLevel = index;
 			Unity_Host.Scene_Builder (index);
 			Unity_Host.Wake ();
@@ -330,7 +324,8 @@ namespace UnityEngine
 			Input.Pressed = KeyCode.None;
 		}
 
-		static List<MonoBehaviour> Live () => Scene.Where (g => g.activeInHierarchy).SelectMany (g => g.GetComponents<MonoBehaviour> ()).ToList ();
+		internal static IEnumerable<GameObject> Active () => Scene.Where (g => g.activeInHierarchy);
+		static List<MonoBehaviour> Live () => Active ().SelectMany (g => g.GetComponents<MonoBehaviour> ()).ToList ();
 
 		// Awake and OnEnable for new components of active objects.
 		internal static void Wake ()
