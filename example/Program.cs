@@ -36,8 +36,7 @@ public static class Program
 			Unity_Host.Press (Enum.Parse<KeyCode> (Arg));
 			break;
 		case "wait":
-			for (int i = (int)Math.Round (float.Parse (Arg, Inv) / 0.02f); i > 0; i--)
-				Unity_Host.Run_Frame (0.02f);
+			Wait (float.Parse (Arg, Inv));
 			break;
 		case "pref":
 			string[] P = Arg.Split (' ', 2);
@@ -61,6 +60,13 @@ public static class Program
 			Click (W [0].Split ('.'), Arg);
 			break;
 		}
+	}
+
+	// Runs frames of 0.02 s for that long.
+	public static void Wait (float Seconds)
+	{
+		for (int i = (int)Math.Round (Seconds / 0.02f); i > 0; i--)
+			Unity_Host.Run_Frame (0.02f);
 	}
 
 	// As a button's On Click: calls the public member of the first active component of that type,

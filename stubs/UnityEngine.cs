@@ -66,7 +66,7 @@ namespace UnityEngine
 		{
 			var g = (GameObject)obj;
 			if (t > 0) {
-				Unity_Host.Timers.Add (new Unity_Host.Timer (Time.time + t, g, null, () => Destroy (g)));
+				Unity_Host.After (t, g, () => Destroy (g));
 				return;
 			}
 			g.destroyed = true;
@@ -139,7 +139,7 @@ namespace UnityEngine
 
 		public void StartCoroutine (IEnumerator routine) => Unity_Host.Step (this, routine);
 		public void StopCoroutine (IEnumerator routine) => Unity_Host.Timers.RemoveAll (t => t.Routine == routine);
-		public void Invoke (string methodName, float time) => Unity_Host.Timers.Add (new Unity_Host.Timer (Time.time + time, this, null, () => Unity_Host.Call (this, methodName)));
+		public void Invoke (string methodName, float time) => Unity_Host.After (time, this, () => Unity_Host.Call (this, methodName));
 		public static void print (object message) => Debug.Log (message);
 	}
 
@@ -338,11 +338,14 @@ namespace UnityEngine
 				}
 		}
 
+		// Act runs after seconds of scaled time, unless its owner is destroyed first.
+		internal static void After (float seconds, Object owner, Action act, IEnumerator routine = null) => Timers.Add (new Timer (Time.time + seconds, owner, routine, act));
+
 		// Runs a coroutine to its next yield, then waits on scaled time.
 		internal static void Step (MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine.MoveNext ())
-				Timers.Add (new Timer (Time.time + (routine.Current is WaitForSeconds w ? w.seconds : 0), owner, routine, () => Step (owner, routine)));
+				After (routine.Current is WaitForSeconds w ? w.seconds : 0, owner, () => Step (owner, routine), routine);
 		}
 
 		internal static void Call (object target, string methodName)

@@ -14,11 +14,7 @@ public class Game_Tests
 	Game_Controller G;
 	static SoundController Sounds => SoundController.instance;
 
-	static void Wait (float Seconds)
-	{
-		for (int i = (int)System.Math.Round (Seconds / 0.02f); i > 0; i--)
-			Unity_Host.Run_Frame (0.02f);
-	}
+	static void Wait (float Seconds) => Program.Wait (Seconds);
 
 	public Game_Tests ()
 	{
