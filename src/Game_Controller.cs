@@ -261,7 +261,7 @@ public class Game_Controller : MonoBehaviour
         }
         else
         {
-            // Time_Chk makes the game-over camera action start only once per scene load.
+            // Time_Chk makes the game-over camera action start only once until a Continue.
             if (!Time_Chk)
             {
                 FindObjectOfType<ActionCameraOnEnd>().GetComponent<ActionCameraOnEnd>()._startAction("GameOver");
@@ -425,6 +425,7 @@ public class Game_Controller : MonoBehaviour
         {
             TotalTime = 100;
         }
+        Time_Chk = false;
 		    if(Constants.isSoundOn()){
        		this.gameObject.GetComponent<AudioSource>().enabled=false;
 			}

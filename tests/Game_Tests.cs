@@ -234,7 +234,7 @@ public class Game_Tests
 		PlayerPrefs.SetInt ("Cash", 1200);
 		Level (1);
 		Vector3 Camera = Object.FindObjectOfType<ActionCameraOnEnd> ().transform.position;
-		Wait (31);
+		Wait (33);
 		G.Cash_Continue_Btn ();
 		Assert.Equal ("700", G.Cash_Txt.text);
 		Assert.True (G.ContinueBtns [2].activeSelf);
@@ -245,6 +245,8 @@ public class Game_Tests
 		Assert.Equal (Camera, Object.FindObjectOfType<ActionCameraOnEnd> ().transform.position);
 		Assert.False (G.Lvl_Failed.activeSelf);
 		Assert.Equal ("99 Secs", G.GameUI_Texts [3].text);
+		Wait (103);
+		Assert.True (G.Lvl_Failed.activeSelf);
 	}
 
 	[Fact]
