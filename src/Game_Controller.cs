@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
 using System;
-using System.Security.Cryptography;
-using System.Xml.Serialization;
 
 /// <summary>
 /// Sets up the current level and guards, runs the level timer and alarm, and drives the complete,
