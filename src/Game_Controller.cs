@@ -90,11 +90,11 @@ public class Game_Controller : MonoBehaviour
         Player.transform.position = Levels[LevelNo].PlayerStartPosition.transform.position;
         TotalTime = Levels[LevelNo].Timer;
 		
-        T_E.text = (Levels[LevelNo].EnemyPostions.Length).ToString();
+        T_E.text = Levels[LevelNo].EnemyPostions.Length.ToString();
         // Each guard reads E_Pos[i], so E_Pos needs at least as many entries as EnemyPostions.
         for (int i = 0; i <= Levels[LevelNo].EnemyPostions.Length - 1; i++)
         {
-            GameObject E = Instantiate(Enemy, Levels[LevelNo].EnemyPostions[i].transform.position, Quaternion.identity) as GameObject;
+            GameObject E = Instantiate(Enemy, Levels[LevelNo].EnemyPostions[i].transform.position, Quaternion.identity);
             E.GetComponent<Enemy_Behaviour>().Enemy_E.SetActive(false);
             // An AttackType matching no case leaves the prefab's own EnemyType.
             switch (Levels[LevelNo].E_Pos[i].AttackType)
@@ -166,7 +166,7 @@ public class Game_Controller : MonoBehaviour
             switch (EB.Enemy_Attack)
             {
                 case "Punch":
-                    Drop = Instantiate(Drop_Objs[4], E.transform.position, Quaternion.identity) as GameObject;
+                    Drop = Instantiate(Drop_Objs[4], E.transform.position, Quaternion.identity);
                     // Drops are raised 1 unit above the guard's position.
                     Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
                     break;
@@ -175,34 +175,34 @@ public class Game_Controller : MonoBehaviour
                     // drops instead. The thresholds are bat 1, pistol 2 and rifle 3.
                     if (PlayerPrefs.GetInt("Weapon") >= 1)
                     {
-                        Drop = Instantiate(Drop_Objs[4], E.transform.position, Quaternion.identity) as GameObject;
+                        Drop = Instantiate(Drop_Objs[4], E.transform.position, Quaternion.identity);
                     }
                     else
                     {
-                        Drop = Instantiate(Drop_Objs[0], E.transform.position, Quaternion.identity) as GameObject;
+                        Drop = Instantiate(Drop_Objs[0], E.transform.position, Quaternion.identity);
                     }
                     Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
                     break;
                 case "PistolFire":
                     if (PlayerPrefs.GetInt("Weapon") >= 2)
                     {
-                        Drop = Instantiate(Drop_Objs[4], E.transform.position, Quaternion.identity) as GameObject;
+                        Drop = Instantiate(Drop_Objs[4], E.transform.position, Quaternion.identity);
                     }
                     else
                     {
                         // Only the pistol drop spawns turned 90 degrees about z.
-                        Drop = Instantiate(Drop_Objs[1], E.transform.position, Quaternion.Euler(0, 0, 90)) as GameObject;
+                        Drop = Instantiate(Drop_Objs[1], E.transform.position, Quaternion.Euler(0, 0, 90));
                     }
                     Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
                     break;
                 case "RifleFire":
                     if (PlayerPrefs.GetInt("Weapon") >= 3)
                     {
-                        Drop = Instantiate(Drop_Objs[4], E.transform.position, Quaternion.identity) as GameObject;
+                        Drop = Instantiate(Drop_Objs[4], E.transform.position, Quaternion.identity);
                     }
                     else
                     {
-                        Drop = Instantiate(Drop_Objs[2], E.transform.position, Quaternion.identity) as GameObject;
+                        Drop = Instantiate(Drop_Objs[2], E.transform.position, Quaternion.identity);
                     }
                     Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
                     break;
@@ -211,7 +211,7 @@ public class Game_Controller : MonoBehaviour
         }
         else
         {
-            Drop = Instantiate(Drop_Objs[3], E.transform.position, Quaternion.identity) as GameObject;
+            Drop = Instantiate(Drop_Objs[3], E.transform.position, Quaternion.identity);
             Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
             EnemyKilled++;
             Destroy(E,2);
@@ -261,7 +261,7 @@ public class Game_Controller : MonoBehaviour
             // Time_Chk makes the game-over camera action start only once until a Continue.
             if (!Time_Chk)
             {
-                FindObjectOfType<ActionCameraOnEnd>().GetComponent<ActionCameraOnEnd>()._startAction("GameOver");
+                FindObjectOfType<ActionCameraOnEnd>()._startAction("GameOver");
             }
             Time_Chk = true;
         }

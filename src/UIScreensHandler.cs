@@ -106,8 +106,8 @@ public class UIScreensHandler : MonoBehaviour
 	public void OpenCashPanel (string type)
 	{
 		// Screen 6 must carry a StoreUIController.
-		allScreens [6].transform.gameObject.GetComponent<StoreUIController> ().StoreClicked ();
-		print ("name is : " + allScreens [6].transform.gameObject.name);
+		allScreens [6].GetComponent<StoreUIController> ().StoreClicked ();
+		print ("name is : " + allScreens [6].name);
 		// Records where Check_Status returns; any other type leaves both flags unchanged.
 		if (type == "Mission") {
 			IsMission = true;
@@ -144,9 +144,9 @@ public class UIScreensHandler : MonoBehaviour
 		InAppScreen.SetActive (true);
 
 		if (isinapp) {
-			InAppScreen.transform.GetChild (1).transform.gameObject.SetActive (true);
+			InAppScreen.transform.GetChild (1).gameObject.SetActive (true);
 		} else {
-			InAppScreen.transform.GetChild (2).transform.gameObject.SetActive (true);
+			InAppScreen.transform.GetChild (2).gameObject.SetActive (true);
 		}
 	}
 }

@@ -27,10 +27,10 @@ namespace UnityEngine
 		public override int GetHashCode () => base.GetHashCode ();
 		public override string ToString () => name;
 
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
+		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			var map = new Dictionary<Object, Object> ();
-			GameObject copy = Copy ((GameObject)original, null, map);
+			GameObject copy = Copy (original as GameObject, null, map);
 			copy.name += "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
@@ -41,7 +41,7 @@ namespace UnityEngine
 						if (f.GetValue (c) is Object v && map.TryGetValue (v, out Object own))
 							f.SetValue (c, own);
 			Unity_Host.Wake ();
-			return copy;
+			return copy as T;
 		}
 
 		static GameObject Copy (GameObject o, Transform parent, Dictionary<Object, Object> map)
