@@ -43,11 +43,10 @@ public class Indicator : MonoBehaviour
 		// Only enemies within 100 units qualify; if none do, Target keeps its old value.
 		float Dis = 100f;
 		foreach (GameObject E in Enemies) {
-			GameObject CG = E;
-			if (CG != null && Vector3.Distance (gameObject.transform.position, CG.transform.position) < Dis) {
+			if (E != null && Vector3.Distance (gameObject.transform.position, E.transform.position) < Dis) {
 				
-				Dis = Vector3.Distance (gameObject.transform.position, CG.transform.position);
-				Target = CG;
+				Dis = Vector3.Distance (gameObject.transform.position, E.transform.position);
+				Target = E;
 			
 			}
 
