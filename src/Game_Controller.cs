@@ -168,7 +168,7 @@ public class Game_Controller : MonoBehaviour
                 case "Punch":
                     Drop = Instantiate(Drop_Objs[4], E.transform.position, Quaternion.identity);
                     // Drops are raised 1 unit above the guard's position.
-                    Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
+                    Drop.transform.position = Drop.transform.position + Vector3.up;
                     break;
                 case "BatAttack":
                     // Once the saved Weapon tier reaches the weapon this guard used, Drop_Objs[4]
@@ -181,7 +181,7 @@ public class Game_Controller : MonoBehaviour
                     {
                         Drop = Instantiate(Drop_Objs[0], E.transform.position, Quaternion.identity);
                     }
-                    Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
+                    Drop.transform.position = Drop.transform.position + Vector3.up;
                     break;
                 case "PistolFire":
                     if (PlayerPrefs.GetInt("Weapon") >= 2)
@@ -193,7 +193,7 @@ public class Game_Controller : MonoBehaviour
                         // Only the pistol drop spawns turned 90 degrees about z.
                         Drop = Instantiate(Drop_Objs[1], E.transform.position, Quaternion.Euler(0, 0, 90));
                     }
-                    Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
+                    Drop.transform.position = Drop.transform.position + Vector3.up;
                     break;
                 case "RifleFire":
                     if (PlayerPrefs.GetInt("Weapon") >= 3)
@@ -204,7 +204,7 @@ public class Game_Controller : MonoBehaviour
                     {
                         Drop = Instantiate(Drop_Objs[2], E.transform.position, Quaternion.identity);
                     }
-                    Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
+                    Drop.transform.position = Drop.transform.position + Vector3.up;
                     break;
             }
 
@@ -212,7 +212,7 @@ public class Game_Controller : MonoBehaviour
         else
         {
             Drop = Instantiate(Drop_Objs[3], E.transform.position, Quaternion.identity);
-            Drop.transform.position = Drop.transform.position + new Vector3(0, 1, 0);
+            Drop.transform.position = Drop.transform.position + Vector3.up;
             EnemyKilled++;
             Destroy(E,2);
 
