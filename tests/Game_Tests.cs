@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs of ../shared/JOBS.md played in the example's scenes, frame by frame.
+/// What a player does in the menu and in a level, played in the example's scenes, frame by frame.
 /// </summary>
 public class Game_Tests
 {
