@@ -30,7 +30,7 @@ namespace UnityEngine
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			var map = new Dictionary<Object, Object> ();
-			GameObject copy = Copy (original as GameObject, null, map);
+			GameObject copy = Copy ((GameObject)(Object)original, null, map);
 			copy.name += "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
@@ -41,7 +41,7 @@ namespace UnityEngine
 						if (f.GetValue (c) is Object v && map.TryGetValue (v, out Object own))
 							f.SetValue (c, own);
 			Unity_Host.Wake ();
-			return copy as T;
+			return (T)(Object)copy;
 		}
 
 		static GameObject Copy (GameObject o, Transform parent, Dictionary<Object, Object> map)
